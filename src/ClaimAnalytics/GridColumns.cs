@@ -55,7 +55,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
                 new DbGridColumn("Zip"),
                 new DbGridColumn("Gender", "Sex"),
                 new DbGridColumn("DOB"),
-                new DbGridColumn("PatientRelationsCode", "Relation"),
+                new DbGridColumn("PatientRelationCode", "Relation"),
                 new DbGridColumn("PayerResponsibilityCode", "Payer Resp"),
                 new DbGridColumn("GroupPolicyName", "Group Policy"),
                 new DbGridColumn("GroupPolicyNumber", "Group #"),

@@ -104,12 +104,12 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 				Inner Join Patients Pat On Pat.SubscriberID = Sub.ID
 				Inner Join Claims C On C.PatientID = Pat.ID
 				Where E837.BatchDateTime Between @dtFrom and @dtTo";
-			// Both bounds are cut to midnight by .Date, so with BETWEEN a batch timed after 00:00
-			// on dtTo is left out. For dtTo = 5 March 14:30 the upper bound becomes 5 March 00:00.
+			// The range runs from dtFrom's midnight to the last datetime tick (23:59:59.997) of
+			// dtTo's day, so with BETWEEN every batch of dtTo's day is in.
 			SqlParameter from = new SqlParameter("@dtFrom", SqlDbType.DateTime);
 			from.Value = dtFrom.Date;
 			SqlParameter to = new SqlParameter("@dtTo", SqlDbType.DateTime);
-			to.Value = dtTo.Date;
+			to.Value = dtTo.Date.AddDays(1).AddMilliseconds(-3);
 			return createDataTable(sql, _claims, from, to);
 		}
 		
@@ -209,9 +209,8 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 		private static string addressParams()
 		{
 			StringBuilder sb = new StringBuilder(120);
-			// In SQL a null Address or Address2 turns the whole concatenation null, so the column
-			// is empty when either part is missing.
-			sb.Append("Address + ', ' + Address2 as Address,");
+			// A null Address2 would turn the whole concatenation null, so its part is dropped then.
+			sb.Append("Address + ISNULL(', ' + Address2, '') as Address,");
 			sb.Append("City, ");
 			sb.Append("State, ");
 			// Zip values longer than five characters get a dash after the fifth, using the last

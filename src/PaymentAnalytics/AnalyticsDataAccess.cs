@@ -140,8 +140,9 @@ namespace Calvirix.Hipaa.PaymentAnalytics
         }
 
         /// <summary>
-        /// Removes the payment rows matching both payer EIN and check or EFT number and returns how
-        /// many rows were deleted. A null argument is sent as an empty string rather than as NULL.
+        /// Removes the payment batches (Edi835 rows) matching both payer EIN and check or EFT number
+        /// with the rows below them, in one transaction, and returns how many rows were deleted in
+        /// all. A null argument is sent as an empty string rather than as NULL.
         /// </summary>
         public static int DeletePayment(string PayerEIN, string EftOrCheckNo)
         {
@@ -149,12 +150,27 @@ namespace Calvirix.Hipaa.PaymentAnalytics
             {
 
                 myConnection.Open();
-                SqlCommand myCommand = new SqlCommand(
-                    "Delete From C835 where PayerEIN=@PayerEIN And CheckOrEftNo=@EftOrCheckNo"
-                    , myConnection);
-                myCommand.Parameters.AddWithValue("@PayerEIN", PayerEIN ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@EftOrCheckNo", EftOrCheckNo ?? string.Empty);
-                return myCommand.ExecuteNonQuery();
+                // Children before parents, as the foreign keys ask: adjustments, service line
+                // payments, claim payments, claim payment groups, provider adjustments, the batch.
+                string batch = " In (Select ID From Edi835 where PayerEIN=@PayerEIN And CheckOrEftNo=@EftOrCheckNo)";
+                string claims = " In (Select P.ID From ClaimPmts P Join ClaimPmtGroups G on P.ClaimPmtGroupId=G.ID where G.Edi835Id" + batch + ")";
+                string lines = " In (Select ID From ServiceLinePmts where ClaimPmtId" + claims + ")";
+                int count = 0;
+                using (SqlTransaction txn = myConnection.BeginTransaction())
+                {
+                    foreach (string sql in new[] { "Delete From PmtAdjustments where ClaimPmtId" + claims + " Or ServiceLinePmtId" + lines,
+                        "Delete From ServiceLinePmts where ID" + lines, "Delete From ClaimPmts where ID" + claims,
+                        "Delete From ClaimPmtGroups where Edi835Id" + batch, "Delete From ProviderAdjustments where Edi835Id" + batch,
+                        "Delete From Edi835 where PayerEIN=@PayerEIN And CheckOrEftNo=@EftOrCheckNo" })
+                    {
+                        SqlCommand myCommand = new SqlCommand(sql, myConnection, txn);
+                        myCommand.Parameters.AddWithValue("@PayerEIN", PayerEIN ?? string.Empty);
+                        myCommand.Parameters.AddWithValue("@EftOrCheckNo", EftOrCheckNo ?? string.Empty);
+                        count += myCommand.ExecuteNonQuery();
+                    }
+                    txn.Commit();
+                }
+                return count;
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Calvirix.Hipaa.PaymentAnalytics
             if (!string.IsNullOrEmpty(ControlNo))
             {
                 if (sCondition.Length > 0) sCondition += " AND ";
-                sCondition += " Sender = @controlNo";
+                sCondition += " ControlNumber = @controlNo";
                 pars.Add(new SqlParameter("@controlNo", ControlNo));
             }
             if (!string.IsNullOrEmpty(sCondition))

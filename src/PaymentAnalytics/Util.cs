@@ -60,7 +60,7 @@ namespace Calvirix.Hipaa.PaymentAnalytics
             {
                 new ColumnDef ("CheckOrEftNo", 0, "Check or EFT No"),
                 new ColumnDef ("PaymentDate", 0, "Payment Date"),
-                new ColumnDef ("TxnHandlingCode", 0, "Check or EFT No"),
+                new ColumnDef ("TxnHandlingCode", 0, "Handling Code"),
                 new ColumnDef ("PaymentAmount", 0, "Paid Amount", "c"),
                 new ColumnDef ("CreditDebitCode", 0, "C/D"),
                 new ColumnDef ("PaymentMethodCode", 0, "Pay Method"),

@@ -26,12 +26,12 @@ namespace Calvirix.Hipaa.App.DbDAL
             this.Name = name;
 
         }
-        public DbField(string name, object v, SqlDbType t, bool nullable)
+        public DbField(string name, object v, SqlDbType t, bool allowNulls = true)
         {
             this.Name = name;
             this.Value = v;
             this.FieldType = t;
-            this.IsNullable = nullable;
+            this.IsNullable = allowNulls;
         }
 
 

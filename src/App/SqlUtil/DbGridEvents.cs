@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Calvirix.Util.UI;
 
 namespace Calvirix.Hipaa.App.SqlUtil
 {

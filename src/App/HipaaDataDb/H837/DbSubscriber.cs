@@ -5,7 +5,6 @@ using Calvirix.Hipaa.App.HipaaDataDb;
 using Calvirix.Hipaa.Data.H837;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.Qualifier;
-using Calvirix.Hipaa.Application.SiteMapping;
 using System.Data;
 using Calvirix.Hipaa.App.DbDAL;
 using System.Data.SqlClient;
