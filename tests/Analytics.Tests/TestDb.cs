@@ -1,8 +1,12 @@
 using System;
+using System.Data.SqlClient;
 using System.IO;
+using Calvirix.Hipaa.App.DbDAL;
 using Calvirix.Hipaa.App.HipaaDataDb;
 using Calvirix.Hipaa.App.SqlUtil;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Analytics.Tests
 {
@@ -32,6 +36,18 @@ namespace Analytics.Tests
             foreach (string f in files)
                 Assert.Null(HipaaDatabaseUtil.PostFile(Data(f), con, FilePostUnitLevel.File, true, hipaa));
             return con;
+        }
+
+        /// <summary>
+        /// How many rows a table holds, counted by DalSelect.
+        /// </summary>
+        public static int Count(string con, string table)
+        {
+            using (SqlConnection c = new SqlConnection(con))
+            {
+                c.Open();
+                return DalSelect.Select("Select * From " + table, new DbCtx(c, null));
+            }
         }
     }
 }

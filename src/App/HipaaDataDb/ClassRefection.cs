@@ -47,7 +47,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
         }
 
         /// <summary>
-        /// Lists every public type of the data model, one line a type followed by its properties.
+        /// Lists every public type of the data model, one line a type followed by its properties
+        /// and fields.
         /// </summary>
         internal static string HipaaDataTypes()
         {
@@ -58,6 +59,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
                 sb.AppendLine(t.FullName);
                 foreach (PropertyInfo p in t.GetProperties())
                     sb.AppendLine("    " + p.Name + ": " + p.PropertyType.Name);
+                foreach (FieldInfo f in t.GetFields())
+                    sb.AppendLine("    " + f.Name + ": " + f.FieldType.Name);
             }
             return sb.ToString();
         }

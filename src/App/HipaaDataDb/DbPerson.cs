@@ -68,9 +68,9 @@ namespace Calvirix.Hipaa.App.HipaaDataDb {
     }
 
     /// <summary>
-    /// Unlike the payer insert, this one assumes person, Name, Address and Name.IdCode are all
-    /// present. A missing one throws before the insert. LastName is the only column that does not
-    /// allow nulls.
+    /// Unlike the payer insert, this one assumes person, Name and Address are all present. A
+    /// missing one throws before the insert; a name without an ID code (NM1*QC) stores null IDs.
+    /// LastName is the only column that does not allow nulls.
     /// </summary>
     internal static int Post(USPerson person, DbCtx ctx) {
       // This check must come first: it sets a missing gender to "U", which then gets stored in the
@@ -86,8 +86,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb {
       f.Add(new DbField("City", person.Address.City, System.Data.SqlDbType.VarChar, allowNulls: true));
       f.Add(new DbField("State", person.Address.State, System.Data.SqlDbType.VarChar, allowNulls: true));
       f.Add(new DbField("Zip", person.Address.Zip, System.Data.SqlDbType.VarChar, allowNulls: true));
-      f.Add(new DbField("IDQualifier", person.Name.IdCode.Qualifier, System.Data.SqlDbType.VarChar, allowNulls: true));
-      f.Add(new DbField("IDCode", person.Name.IdCode.Code, System.Data.SqlDbType.VarChar, allowNulls: true));
+      f.Add(new DbField("IDQualifier", person.Name.IdCode?.Qualifier, System.Data.SqlDbType.VarChar, allowNulls: true));
+      f.Add(new DbField("IDCode", person.Name.IdCode?.Code, System.Data.SqlDbType.VarChar, allowNulls: true));
       f.Add(new DbField("DOB", person.DOB, System.Data.SqlDbType.DateTime, allowNulls: true));
       f.Add(new DbField("Gender", person.Gender, System.Data.SqlDbType.Char, allowNulls: true));
       f.Add(new DbField("SSN", person.SSN, System.Data.SqlDbType.Char, allowNulls: true));

@@ -17,9 +17,6 @@ namespace Calvirix.Hipaa.Data
         /// <summary>The component separator of the interchange (ISA16).</summary>
         public char? ComponentDeDelimiter { get; set; }
 
-        /// <summary>The element at position i, or null when the segment is shorter or it is empty.</summary>
-        public string this[int i] => i < DataElement.Count && DataElement[i].Length > 0 ? DataElement[i] : null;
-
         /// <summary>The segment as X12 text with '*' between elements.</summary>
         public override string ToString() => string.Join("*", DataElement);
     }

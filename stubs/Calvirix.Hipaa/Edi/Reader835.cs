@@ -36,9 +36,7 @@ namespace Calvirix.Edi.Bin
         /// <summary>MOA01..MOA09.</summary>
         static readonly string[] MOA = { "ReimburseRate", "HcpcsPayableAmt", "*", "*", "*", "*", "*", "EsrdPaymentAmt", "OutNonPayableProfessionalAmt" };
         /// <summary>2100 NM101 → ClaimPmt name member.</summary>
-        static readonly Dictionary<string, string> Names = new Dictionary<string, string> {
-            { "QC", "PatientName" }, { "IL", "InsuredName" }, { "74", "CorrectedPatientOrInsuredName" }, { "82", "ProviderName" },
-            { "TT", "CrossoverCarrierName" }, { "PR", "CorrectedPriorityPayerName" }, { "GB", "OtherSubscriberName" } };
+        static readonly Dictionary<string, string> Names = Map("QC=PatientName IL=InsuredName 74=CorrectedPatientOrInsuredName 82=ProviderName TT=CrossoverCarrierName PR=CorrectedPriorityPayerName GB=OtherSubscriberName");
         #endregion
 
         enum L { Header, Payer, Payee, Group, Claim, Line, Plb }

@@ -19,22 +19,11 @@ namespace Calvirix.Edi.Bin
     internal class Reader837 : X12Parser
     {
         #region Entity tables (NM101 → member)
-        static readonly Dictionary<string, string> ClaimP2310 = new Dictionary<string, string> {
-            { "DN", "ReferringProvider" }, { "P3", "ReferringPrimaryCare" }, { "82", "RenderingProvider" }, { "77", "ServiceFacility" },
-            { "DQ", "SupervisingProvider" }, { "PW", "AmbulancePickUpLocation" }, { "45", "AmbulanceDropOffLocation" } };
-        static readonly Dictionary<string, string> ClaimI2310 = new Dictionary<string, string> {
-            { "71", "AttendingProvider" }, { "72", "OperatingPhysician" }, { "ZZ", "OtherOperatingPhysician" }, { "82", "RenderingProvider" },
-            { "77", "ServiceFacility" }, { "DN", "ReferringProvider" } };
-        static readonly Dictionary<string, string> Other2330 = new Dictionary<string, string> {
-            { "DN", "OtherPayerReferringProvider" }, { "P3", "OtherPayerReferringPrimaryCareProvider" }, { "82", "OtherPayerRenderingProvider" },
-            { "77", "OtherPayerServiceFacility" }, { "DQ", "OtherPayerSupervisingProvider" }, { "85", "OtherPayerBillingProvider" },
-            { "71", "OtherPayerAttendingProvider" }, { "72", "OtherPayerOperatingProvider" }, { "ZZ", "OtherPayerOtherOperatingProvider" } };
-        static readonly Dictionary<string, string> LineP2420 = new Dictionary<string, string> {
-            { "82", "RenderingProvider" }, { "QB", "PurchasedServiceProvider" }, { "77", "ServiceFacility" }, { "DQ", "SupervisingProvider" },
-            { "DK", "OrderingProvider" }, { "DN", "ReferringProvider" }, { "P3", "ReferringPrimaryCare" }, { "PW", "AmbulancePickUpLocation" },
-            { "45", "AmbulanceDropOffLocation" } };
-        static readonly Dictionary<string, string> LineI2420 = new Dictionary<string, string> {
-            { "72", "OperatingPhysician" }, { "ZZ", "OtherOperatingPhysician" }, { "82", "RenderingProvider" }, { "DN", "ReferringProvider" } };
+        static readonly Dictionary<string, string> ClaimP2310 = Map("DN=ReferringProvider P3=ReferringPrimaryCare 82=RenderingProvider 77=ServiceFacility DQ=SupervisingProvider PW=AmbulancePickUpLocation 45=AmbulanceDropOffLocation");
+        static readonly Dictionary<string, string> ClaimI2310 = Map("71=AttendingProvider 72=OperatingPhysician ZZ=OtherOperatingPhysician 82=RenderingProvider 77=ServiceFacility DN=ReferringProvider");
+        static readonly Dictionary<string, string> Other2330 = Map("DN=OtherPayerReferringProvider P3=OtherPayerReferringPrimaryCareProvider 82=OtherPayerRenderingProvider 77=OtherPayerServiceFacility DQ=OtherPayerSupervisingProvider 85=OtherPayerBillingProvider 71=OtherPayerAttendingProvider 72=OtherPayerOperatingProvider ZZ=OtherPayerOtherOperatingProvider");
+        static readonly Dictionary<string, string> LineP2420 = Map("82=RenderingProvider QB=PurchasedServiceProvider 77=ServiceFacility DQ=SupervisingProvider DK=OrderingProvider DN=ReferringProvider P3=ReferringPrimaryCare PW=AmbulancePickUpLocation 45=AmbulanceDropOffLocation");
+        static readonly Dictionary<string, string> LineI2420 = Map("72=OperatingPhysician ZZ=OtherOperatingPhysician 82=RenderingProvider DN=ReferringProvider");
         #endregion
 
         /// <summary>The loop the reader stands in.</summary>
@@ -69,8 +58,9 @@ namespace Calvirix.Edi.Bin
                 case "BHT":
                     if (level != L.Header) return false;
                     Fill(c, s, "StructureCode", "PurposeCode", "BatchReferenceNo", "BatchDateTime", null, "TypeCode");
-                    if (c.BatchDateTime.HasValue && E(s, 5) != null && E(s, 5).Length >= 4)
-                        c.BatchDateTime = c.BatchDateTime.Value.AddHours(int.Parse(E(s, 5).Substring(0, 2))).AddMinutes(int.Parse(E(s, 5).Substring(2, 2)));
+                    string hhmm = E(s, 5) ?? "";
+                    if (c.BatchDateTime.HasValue && hhmm.Length >= 4)
+                        c.BatchDateTime = c.BatchDateTime.Value.AddHours(Int(hhmm.Substring(0, 2)) ?? 0).AddMinutes(Int(hhmm.Substring(2, 2)) ?? 0);
                     return true;
                 case "HL": return Hl(s);
                 case "CUR": return level == L.Billing; // 2000A currency: no member
@@ -103,6 +93,7 @@ namespace Calvirix.Edi.Bin
                     adj.ProcedureCode = Pc(E(s, 3));
                     Enter(L.LineAdj);
                     return true;
+                case "LQ": case "FRM": return level == L.Line || level == L.LineAdj; // 2440 form identification: no member
                 case "N3": case "N4": case "PER": case "PRV": case "DMG":
                     return PartySeg(id, s);
             }
@@ -372,7 +363,6 @@ namespace Calvirix.Edi.Bin
                 case "QTY": if (lp == null) return false; lp.QTYs.Add(Seg<QTY>(s)); return true;
                 case "MEA": if (lp == null) return false; lp.MEAs.Add(Seg<MEA>(s)); return true;
                 case "K3": if (lp == null) return false; lp.K3s.Add(Seg<K3>(s)); return true;
-                case "LQ": case "FRM": return true; // 2440 form identification: no member
             }
             return false;
         }
@@ -385,7 +375,6 @@ namespace Calvirix.Edi.Bin
                 case "CAS": adj.LineAdjustments.AddRange(Cas(s)); return true;
                 case "DTP": if (E(s, 1) == "573") adj.AdjudicationPaymentDate = Date(E(s, 3)); return true;
                 case "AMT": if (E(s, 1) == "EAF") adj.RemainingPatientAmount = Dec(E(s, 2)); return true;
-                case "LQ": case "FRM": return true;
             }
             return false;
         }

@@ -96,6 +96,9 @@ namespace Calvirix.Edi.Bin
             }
             if (f != null) f.SetValue(o, value); else p.SetValue(o, value);
         }
+        /// <summary>A lookup table from "key=value key=value" text.</summary>
+        protected static Dictionary<string, string> Map(string pairs) =>
+            pairs.Split(' ').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => kv[1]);
         #endregion
 
         #region Common segments
