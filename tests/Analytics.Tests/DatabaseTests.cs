@@ -32,6 +32,7 @@ namespace Analytics.Tests
             Assert.False(Program.SubActive837 || Program.SubActive835);
             using (Main main = new Main())
             {
+                main.Show();
                 Assert.Equal("Server: localhost    Database: Hipaa837", main.Controls.Find("lblDb837", true)[0].Text);
                 Assert.Equal("Server: localhost    Database: Hipaa835", main.Controls.Find("lblDb835", true)[0].Text);
                 main.Controls.Find("txtCon835", true)[0].Text = "Data Source=other;Initial Catalog=Pay";
