@@ -80,11 +80,8 @@ namespace SqlServerStandIn
             c.CreateFunction("len", (object s) => s is DBNull || s == null ? null : (object)(long)Str(s).TrimEnd(' ').Length, true);
             c.CreateFunction("tsql_left", (object s, object n) => Null(s, n) ? null : Str(s).Substring(0, (int)Math.Clamp(Convert.ToInt64(n), 0, Str(s).Length)), true);
             c.CreateFunction("tsql_right", (object s, object n) => Null(s, n) ? null : Str(s).Substring(Str(s).Length - (int)Math.Clamp(Convert.ToInt64(n), 0, Str(s).Length)), true);
-            c.CreateFunction("charindex", (object f, object s) => Null(f, s) ? null : (object)(long)(Str(s).IndexOf(Str(f), StringComparison.OrdinalIgnoreCase) + 1), true);
             c.CreateFunction("tsql_text", (object v, long style) => DateText(v, style), true);
             c.CreateFunction("tsql_date", (object v) => v is string s && TdsTypes.TryParseDate(s, out DateTime d) ? d.ToString(TdsTypes.DateFormat, CultureInfo.InvariantCulture) : null, true);
-            foreach (var part in new[] { "year", "month", "day" })
-                c.CreateFunction(part, (object v) => v is string s && TdsTypes.TryParseDate(s, out DateTime d) ? (object)(long)(part == "year" ? d.Year : part == "month" ? d.Month : d.Day) : null, true);
             c.CreateFunction("like", (object p, object v) => Like(p, v, null), true);
             c.CreateFunction("like", (object p, object v, object e) => Like(p, v, e), true);
             if (path != ":memory:") Exec(c, "PRAGMA journal_mode=WAL");
@@ -93,7 +90,7 @@ namespace SqlServerStandIn
 
         static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Regex> _likes = new System.Collections.Concurrent.ConcurrentDictionary<string, Regex>();
 
-        /// <summary>T-SQL LIKE: %, _, [set], [^set], case-insensitive beyond ASCII too.</summary>
+        /// <summary>T-SQL LIKE with % and _, case-insensitive beyond ASCII too.</summary>
         static object Like(object pattern, object value, object escape)
         {
             if (Null(pattern, value)) return null;
@@ -105,17 +102,7 @@ namespace SqlServerStandIn
                 {
                     char ch = p[i];
                     if (esc.Length > 0 && ch == esc[0] && i + 1 < p.Length) sb.Append(Regex.Escape(p[++i].ToString()));
-                    else if (ch == '%') sb.Append(".*");
-                    else if (ch == '_') sb.Append('.');
-                    else if (ch == '[' && p.IndexOf(']', i + 1) > i + 1)
-                    {
-                        int e = p.IndexOf(']', i + 1);
-                        string set = p.Substring(i + 1, e - i - 1);
-                        bool neg = set.StartsWith("^");
-                        sb.Append(neg ? "[^" : "[").Append(Regex.Replace(neg ? set.Substring(1) : set, @"[\\\[\]^]", m => "\\" + m.Value)).Append(']');
-                        i = e;
-                    }
-                    else sb.Append(Regex.Escape(ch.ToString()));
+                    else sb.Append(ch == '%' ? ".*" : ch == '_' ? "." : Regex.Escape(ch.ToString()));
                 }
                 return new Regex(sb.Append('$').ToString(), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline);
             });
@@ -132,10 +119,8 @@ namespace SqlServerStandIn
             if (!(v is string s) || !Regex.IsMatch(s, @"^\d{4}-\d\d-\d\d \d\d:\d\d") || !TdsTypes.TryParseDate(s, out DateTime d)) return Str(v);
             string f = style switch
             {
-                1 => "MM/dd/yy", 101 => "MM/dd/yyyy", 3 => "dd/MM/yy", 103 => "dd/MM/yyyy", 10 => "MM-dd-yy", 110 => "MM-dd-yyyy",
-                12 => "yyMMdd", 112 => "yyyyMMdd", 111 => "yyyy/MM/dd", 23 => "yyyy-MM-dd", 108 => "HH:mm:ss",
-                120 => "yyyy-MM-dd HH:mm:ss", 121 => "yyyy-MM-dd HH:mm:ss.fff", 126 => "yyyy-MM-ddTHH:mm:ss.fff",
-                _ => "MMM dd yyyy h:mmtt"
+                101 => "MM/dd/yyyy", 103 => "dd/MM/yyyy", 112 => "yyyyMMdd", 23 => "yyyy-MM-dd",
+                120 => "yyyy-MM-dd HH:mm:ss", 121 => "yyyy-MM-dd HH:mm:ss.fff", _ => "MMM dd yyyy h:mmtt"
             };
             return d.ToString(f, CultureInfo.InvariantCulture);
         }
@@ -157,17 +142,6 @@ namespace SqlServerStandIn
                 Directory.CreateDirectory(_dataDir);
                 using var c = Connect(PathOf(db));
             }
-        }
-
-        void DropDatabase(string db)
-        {
-            CheckName(db);
-            if (IsMaster(db) || !File.Exists(PathOf(db)))
-                throw new SqlError(3701, "Cannot drop the database '" + db + "', because it does not exist or you do not have permission.");
-            if (string.Equals(db, Database, StringComparison.OrdinalIgnoreCase))
-                throw new SqlError(3702, "Cannot drop database \"" + db + "\" because it is currently in use.");
-            lock (_fileLock)
-                foreach (var ext in new[] { "", "-wal", "-shm" }) File.Delete(PathOf(db) + ext);
         }
 
         #endregion
@@ -261,28 +235,8 @@ namespace SqlServerStandIn
             switch (st.Kind)
             {
                 case "createdb": CreateDatabase(st.Target); w.Done(done, more, 0, 0); return;
-                case "dropdb": DropDatabase(st.Target); w.Done(done, more, 0, 0); return;
-                case "use":
-                    string old = Database;
-                    if (!Open(st.Target))
-                        throw new SqlError(911, "Database '" + st.Target + "' does not exist. Make sure that the name is entered correctly.");
-                    w.EnvChange(1, Database, old);
-                    w.Message(false, 5701, 0, "Changed database context to '" + Database + "'.");
-                    w.Done(done, more, 0, 0);
-                    return;
                 case "set":
                     if (st.SetName == "nocount") NoCount = st.SetOn;
-                    w.Done(done, more, 0, 0);
-                    return;
-                case "begin": Begin(w); w.Done(done, more, 0, 0); return;
-                case "commit": Commit(w); w.Done(done, more, 0, 0); return;
-                case "rollback": Rollback(w); w.Done(done, more, 0, 0); return;
-                case "truncate":
-                    Catalog();
-                    if (!_cat.ContainsKey(st.Target)) throw new SqlError(4701, "Cannot find the object \"" + st.Target + "\" because it does not exist or you do not have permissions.");
-                    Exec(_con, "DELETE FROM \"" + st.Target.Replace("\"", "\"\"") + "\"");
-                    if (_identityTables.Contains(st.Target))
-                        Exec(_con, "DELETE FROM sqlite_sequence WHERE name = '" + st.Target.Replace("'", "''") + "'");
                     w.Done(done, more, 0, 0);
                     return;
             }
@@ -400,13 +354,6 @@ namespace SqlServerStandIn
             if (SQLitePCL.raw.sqlite3_get_autocommit(_con.Handle) == 0) Exec(_con, "ROLLBACK");
             InTransaction = false;
             w?.EnvChange(10, new byte[0], TxDescriptor);
-        }
-
-        /// <summary>Savepoints of TM_SAVE_XACT and TM_ROLLBACK_XACT with a name.</summary>
-        public void Savepoint(string name, bool rollbackTo)
-        {
-            string q = "\"" + name.Replace("\"", "\"\"") + "\"";
-            Exec(_con, rollbackTo ? "ROLLBACK TO " + q : "SAVEPOINT " + q);
         }
 
         #endregion

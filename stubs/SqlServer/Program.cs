@@ -185,7 +185,7 @@ namespace SqlServerStandIn
                 {
                     string name = r.BVarChar();
                     r.U8(); // status flags
-                    values.Add((name, TdsParams.ReadValue(r, out _)));
+                    values.Add((name, TdsParams.ReadValue(r)));
                 }
                 if (!r.Eof) r.Pos++;
                 proc = proc.ToLowerInvariant();
@@ -210,14 +210,12 @@ namespace SqlServerStandIn
                 case 7:
                 case 8:
                     {
-                        string name = r.Eof ? "" : r.BVarChar();
+                        if (!r.Eof && r.BVarChar().Length > 0) throw new SqlError(8525, "Named transactions and savepoints are not supported by this server.");
                         bool beginNew = !r.Eof && (r.U8() & 1) != 0;
-                        if (kind == 8 && name.Length > 0) _engine.Savepoint(name, true);
-                        else if (kind == 7) _engine.Commit(w); else _engine.Rollback(w);
+                        if (kind == 7) _engine.Commit(w); else _engine.Rollback(w);
                         if (beginNew) _engine.Begin(w);
                         break;
                     }
-                case 9: _engine.Savepoint(r.BVarChar(), false); break;
                 default: throw new SqlError(8525, "Distributed transactions are not supported by this server.");
             }
             w.Done(0xFD, 0, 0, 0);

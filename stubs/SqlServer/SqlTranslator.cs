@@ -30,7 +30,7 @@ namespace SqlServerStandIn
     /// <summary>One translated statement, with what the engine needs to run and describe it.</summary>
     sealed class Stmt
     {
-        /// <summary>select, insert, update, delete, ddl, createdb, dropdb, use, set, begin, commit, rollback, truncate.</summary>
+        /// <summary>select, insert, update, delete, ddl, createdb, set or other.</summary>
         public string Kind;
         public string Sql;
         /// <summary>Target table (insert/delete/update/truncate) or database name.</summary>
@@ -171,20 +171,12 @@ namespace SqlServerStandIn
                     if (w1 == "table") { st.Sql = CreateTable(t); return st; }
                     break;
                 case "drop":
-                    if (w1 == "database") { st.Kind = "dropdb"; st.Target = t[2].V; return st; }
                     st.Kind = "ddl"; break;
                 case "alter": st.Kind = "ddl"; break;
-                case "truncate": st.Kind = "truncate"; st.Target = NameAfter(t, "table"); return st;
-                case "use": st.Kind = "use"; st.Target = t[1].V; return st;
                 case "set":
                     st.Kind = "set"; st.SetName = w1;
                     st.SetOn = t.Count > 2 && t[t.Count - 1].Is("on");
                     return st;
-                case "begin":
-                    if (w1.StartsWith("tran")) { st.Kind = "begin"; return st; }
-                    break;
-                case "commit": st.Kind = "commit"; return st;
-                case "rollback": st.Kind = "rollback"; return st;
                 default: st.Kind = "other"; break;
             }
             if (st.Kind == "select") AliasSelectList(t);
@@ -463,7 +455,6 @@ namespace SqlServerStandIn
             else if (n >= 2 && (item[n - 1].IsName || item[n - 1].K == TokKind.Str) && !item[n - 1].Is("end")
                      && !item[n - 2].Is(".") && item[n - 2].K != TokKind.Op || (n >= 2 && item[n - 2].Is(")") && item[n - 1].IsName))
             { alias = item[n - 1].V; expr = item.GetRange(0, n - 1); }
-            else if (n >= 3 && item[1].Is("=") && item[0].IsName) { alias = item[0].V; expr = item.GetRange(2, n - 2); }
             // A plain column (a, t.a, *, t.*) keeps SQLite's naming and its base column type.
             bool plain = expr.Count > 0 && expr.Select((x, k) => k % 2 == 0 ? (x.IsName || x.Is("*")) : x.Is(".")).All(b => b) && expr.Count % 2 == 1;
             if (plain)
@@ -486,7 +477,7 @@ namespace SqlServerStandIn
             bool call = e.Count > 1 && e[1].Is("(");
             if (e[0].K == TokKind.Param)
                 return f == "@@identity" ? "numeric(38,0)" : f == "@@rowcount" ? "int" : "";
-            if (!call) return e.Count == 1 && e[0].K == TokKind.Num ? (e[0].V.Contains('.') ? "numeric(" + Math.Max(e[0].V.Length - 1, 1) + "," + (e[0].V.Length - e[0].V.IndexOf('.') - 1) + ")" : "") : "";
+            if (!call) return "";
             var args = Args(e, 2, Close(e, 1));
             string a0 = args[0].Count > 0 ? args[0][args[0].Count - 1].V : "";
             bool colArg = args[0].Count > 0 && args[0][args[0].Count - 1].IsName && args[0].Count <= 3;

@@ -124,32 +124,16 @@ namespace SqlServerStandIn
     }
 
     /// <summary>
-    /// Decodes RPC parameter values (TYPE_INFO followed by TYPE_VARBYTE) into values SQLite can
-    /// bind: long, double, string, byte[] or DBNull. Datetimes become the stored text form.
+    /// Decodes RPC parameter values (TYPE_INFO, then the value) of the types SqlClient sends for
+    /// SqlDbType Int, SmallInt, BigInt, Bit, Money, Decimal, Float, DateTime, Char, VarChar and
+    /// NVarChar into values SQLite binds: long, double, string or DBNull; datetimes as stored text.
     /// </summary>
     static class TdsParams
     {
-        /// <summary>Reads one parameter value; isString tells whether it is character data.</summary>
-        public static object ReadValue(PayloadReader r, out bool isString)
+        public static object ReadValue(PayloadReader r)
         {
-            isString = false;
             byte t = r.U8();
-            switch (t)
-            {
-                case 0x1F: return DBNull.Value;                                   // NULL
-                case 0x30: return (long)r.U8();                                   // INT1
-                case 0x32: return (long)r.U8();                                   // BIT
-                case 0x34: return (long)(short)r.U16();                           // INT2
-                case 0x38: return (long)r.I32();                                  // INT4
-                case 0x7F: return r.I64();                                        // INT8
-                case 0x3B: { var v = BitConverter.ToSingle(r.B, r.Pos); r.Pos += 4; return (double)v; }
-                case 0x3E: { var v = BitConverter.ToDouble(r.B, r.Pos); r.Pos += 8; return v; }
-                case 0x3C: return Money(r, 8);
-                case 0x7A: return Money(r, 4);
-                case 0x3D: return DateTimeText(r, 8);
-                case 0x3A: return DateTimeText(r, 4);
-            }
-            if (t == 0x26 || t == 0x68 || t == 0x6D || t == 0x6E || t == 0x6F || t == 0x24)
+            if (t == 0x26 || t == 0x68 || t == 0x6D || t == 0x6E || t == 0x6F)    // INTN BITN FLTN MONEYN DATETIMN
             {
                 r.U8(); // max length
                 int len = r.U8();
@@ -158,88 +142,36 @@ namespace SqlServerStandIn
                 {
                     case 0x26: return len == 1 ? r.U8() : len == 2 ? (short)r.U16() : len == 4 ? (long)r.I32() : r.I64();
                     case 0x68: return (long)r.U8();
-                    case 0x6D:
-                        if (len == 4) { var f = BitConverter.ToSingle(r.B, r.Pos); r.Pos += 4; return (double)f; }
-                        { var d = BitConverter.ToDouble(r.B, r.Pos); r.Pos += 8; return d; }
-                    case 0x6E: return Money(r, len);
-                    case 0x6F: return DateTimeText(r, len);
-                    default: return new Guid(r.Bytes(16)).ToString();
+                    case 0x6D: { double d = len == 4 ? BitConverter.ToSingle(r.B, r.Pos) : BitConverter.ToDouble(r.B, r.Pos); r.Pos += len; return d; }
+                    case 0x6E: return (double)((len == 4 ? r.I32() : ((long)r.I32() << 32) | r.U32()) / 10000m);
+                    default:
+                        DateTime dt = len == 4 ? TdsTypes.Epoch.AddDays(r.U16()).AddMinutes(r.U16())
+                            : TdsTypes.Epoch.AddDays(r.I32()).AddMilliseconds(Math.Round(r.U32() * 10 / 3.0));
+                        return dt.ToString(TdsTypes.DateFormat, CultureInfo.InvariantCulture);
                 }
             }
-            if (t == 0x6A || t == 0x6C || t == 0x37 || t == 0x3F)              // DECIMALN, NUMERICN
+            if (t == 0x6A || t == 0x6C)                                            // DECIMALN, NUMERICN
             {
                 r.U8(); r.U8(); byte scale = r.U8();
                 int len = r.U8();
                 if (len == 0) return DBNull.Value;
                 byte sign = r.U8();
-                var mant = new BigInteger(r.Bytes(len - 1), isUnsigned: true);
-                decimal d = (decimal)mant / Pow10(scale);
+                decimal d = (decimal)new BigInteger(r.Bytes(len - 1), isUnsigned: true);
+                for (int i = 0; i < scale; i++) d /= 10;
                 return (double)(sign == 0 ? -d : d);
             }
-            if (t == 0x28) { int len = r.U8(); return len == 0 ? DBNull.Value : (object)Stored(DateOnly(r)); }  // DATEN
-            if (t == 0x2A)                                                      // DATETIME2N
-            {
-                byte scale = r.U8(); int len = r.U8();
-                if (len == 0) return DBNull.Value;
-                var tb = r.Bytes(len - 3);
-                var ticks = new byte[8]; Buffer.BlockCopy(tb, 0, ticks, 0, tb.Length);
-                long units = BitConverter.ToInt64(ticks, 0);
-                for (int i = scale; i < 7; i++) units *= 10;
-                return Stored(DateOnly(r).AddTicks(units));
-            }
-            if (t == 0xA7 || t == 0xAF || t == 0xE7 || t == 0xEF || t == 0xA5 || t == 0xAD)
+            if (t == 0xA7 || t == 0xAF || t == 0xE7 || t == 0xEF)                  // (N)VARCHAR, (N)CHAR
             {
                 ushort max = r.U16();
-                bool chars = t != 0xA5 && t != 0xAD, unicode = t == 0xE7 || t == 0xEF;
-                if (chars) r.Pos += 5; // collation
+                r.Pos += 5; // collation
                 byte[] data;
                 if (max == 0xFFFF) data = r.Plp();
                 else { int len = r.U16(); data = len == 0xFFFF ? null : r.Bytes(len); }
                 if (data == null) return DBNull.Value;
-                isString = chars;
-                if (!chars) return data;
-                return unicode ? Encoding.Unicode.GetString(data) : TdsTypes.Ansi.GetString(data);
+                return t >= 0xE7 ? Encoding.Unicode.GetString(data) : TdsTypes.Ansi.GetString(data);
             }
-            if (t == 0x23 || t == 0x63 || t == 0x22)                           // TEXT, NTEXT, IMAGE
-            {
-                r.I32();
-                if (t != 0x22) r.Pos += 5;
-                int ptr = r.U8();
-                if (ptr == 0) return DBNull.Value;
-                r.Pos += ptr + 8;
-                var data = r.Bytes(r.I32());
-                isString = t != 0x22;
-                return t == 0x63 ? Encoding.Unicode.GetString(data) : t == 0x23 ? TdsTypes.Ansi.GetString(data) : (object)data;
-            }
-            throw new NotSupportedException("Parameter data type 0x" + t.ToString("X2") + " is not supported.");
+            throw new SqlError(8016, "The incoming RPC has a parameter of data type 0x" + t.ToString("X2") + ", which this server does not support.");
         }
-
-        static decimal Pow10(int n) { decimal p = 1; for (int i = 0; i < n; i++) p *= 10; return p; }
-
-        static object Money(PayloadReader r, int len)
-        {
-            long v = len == 4 ? r.I32() : ((long)r.I32() << 32) | r.U32();
-            return (double)(v / 10000m);
-        }
-
-        static object DateTimeText(PayloadReader r, int len)
-        {
-            if (len == 4)
-            {
-                int d4 = r.U16(), m4 = r.U16();
-                return Stored(TdsTypes.Epoch.AddDays(d4).AddMinutes(m4));
-            }
-            int days = r.I32(); uint ticks = r.U32();
-            return Stored(TdsTypes.Epoch.AddDays(days).AddMilliseconds(Math.Round(ticks * 10 / 3.0)));
-        }
-
-        static DateTime DateOnly(PayloadReader r)
-        {
-            int days = r.B[r.Pos] | (r.B[r.Pos + 1] << 8) | (r.B[r.Pos + 2] << 16); r.Pos += 3;
-            return new DateTime(1, 1, 1).AddDays(days);
-        }
-
-        static string Stored(DateTime d) => d.ToString(TdsTypes.DateFormat, CultureInfo.InvariantCulture);
     }
 
     #endregion
@@ -376,7 +308,6 @@ namespace SqlServerStandIn
     {
         readonly MemoryStream _m = new MemoryStream();
         public byte[] ToArray() => _m.ToArray();
-        public bool Empty => _m.Length == 0;
 
         public void U8(int v) => _m.WriteByte((byte)v);
         public void U16(int v) { U8(v); U8(v >> 8); }
