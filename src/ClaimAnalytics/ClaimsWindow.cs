@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Calvirix.Util;
@@ -22,12 +23,10 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         {
             InitializeComponent();
             SelectDb.ConnectionString = Settings.Default.DbConnectionString837;
-            foreach (DataGridView g in new[] { gridClaims, gridLines, gridDiag, gridProviders, gridSubscribers, gridPatients, gridList })
+            foreach (DataGridView g in grids())
             {
                 g.ReadOnly = true;
-                g.AllowUserToAddRows = false;
-                g.AllowUserToDeleteRows = false;
-                g.MultiSelect = false;
+                g.AllowUserToAddRows = g.AllowUserToDeleteRows = g.MultiSelect = false;
                 g.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
                 g.CellContentClick += grid_CellContentClick;
             }
@@ -74,8 +73,8 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         readonly Dictionary<DataGridView, int> _shownID = new Dictionary<DataGridView, int>();
 
         /// <summary>
-        /// The grid's current ID, and whether it differs from the one last shown for it: selection
-        /// events come both from binding and from the code, and each ID loads its rows once.
+        /// The grid's current ID, and whether it moved from the one last shown (binding and code
+        /// both raise selection events; each ID loads its rows once).
         /// </summary>
         bool moved(DataGridView grid, out int id)
         {
@@ -94,16 +93,11 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         {
             try
             {
-                Cursor.Current = Cursors.WaitCursor;
                 action();
             }
             catch (Exception ex)
             {
                 Prog.Warning(ex.Message);
-            }
-            finally
-            {
-                Cursor.Current = Cursors.Default;
             }
         }
 
@@ -208,11 +202,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         /// </summary>
         static string join(string separator, params string[] parts)
         {
-            List<string> list = new List<string>();
-            foreach (string p in parts)
-                if (!string.IsNullOrWhiteSpace(p))
-                    list.Add(p.Trim());
-            return string.Join(separator, list);
+            return string.Join(separator, parts.Where(p => !string.IsNullOrWhiteSpace(p)).Select(p => p.Trim()));
         }
         #endregion
 
@@ -249,19 +239,12 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         private void gridClaims_SelectionChanged(object sender, EventArgs e)
         {
             int id;
-            if (!moved(gridClaims, out id))
-                return;
-            if (id == 0)
-            {
-                gridLines.DataSource = null;
-                gridDiag.DataSource = null;
-                return;
-            }
-            run(() =>
-            {
-                gridLines.DataSource = SelectDb.getSLines(id);
-                gridDiag.DataSource = SelectDb.getDiagCodes(id);
-            });
+            if (moved(gridClaims, out id))
+                run(() =>
+                {
+                    gridLines.DataSource = id > 0 ? SelectDb.getSLines(id) : null;
+                    gridDiag.DataSource = id > 0 ? SelectDb.getDiagCodes(id) : null;
+                });
         }
         #endregion
 
@@ -269,35 +252,29 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         private void btnProviders_Click(object sender, EventArgs e)
         {
             run(() => gridProviders.DataSource = SelectDb.BillingProviders(txtProvLast.Text.Trim(), txtProvFirst.Text.Trim()));
-            gridProviders_SelectionChanged(gridProviders, EventArgs.Empty);
-        }
-
-        private void gridProviders_SelectionChanged(object sender, EventArgs e)
-        {
-            int id;
-            if (!moved(gridProviders, out id))
-                return;
-            run(() => gridSubscribers.DataSource = id > 0 ? SelectDb.SubscribersOfProvider(null, null, id) : null);
-            gridSubscribers_SelectionChanged(gridSubscribers, EventArgs.Empty);
-        }
-
-        private void gridSubscribers_SelectionChanged(object sender, EventArgs e)
-        {
-            int id;
-            if (!moved(gridSubscribers, out id))
-                return;
-            run(() => gridPatients.DataSource = id > 0 ? SelectDb.PatientsOfSubscriber(null, null, id) : null);
-            gridPatients_SelectionChanged(gridPatients, EventArgs.Empty);
+            browse_SelectionChanged(gridProviders, EventArgs.Empty);
         }
 
         /// <summary>
-        /// Fills the claim grid of the Claims tab with the selected patient's claims.
+        /// A selected provider shows its subscribers, a subscriber its patients, and a patient its
+        /// claims in the claim grid of the Claims tab.
         /// </summary>
-        private void gridPatients_SelectionChanged(object sender, EventArgs e)
+        private void browse_SelectionChanged(object sender, EventArgs e)
         {
+            DataGridView grid = (DataGridView)sender;
             int id;
-            if (moved(gridPatients, out id) && id > 0)
-                showClaims(() => SelectDb.ClaimsOfPatient(id));
+            if (!moved(grid, out id))
+                return;
+            if (grid == gridPatients)
+            {
+                if (id > 0)
+                    showClaims(() => SelectDb.ClaimsOfPatient(id));
+                return;
+            }
+            DataGridView child = grid == gridProviders ? gridSubscribers : gridPatients;
+            run(() => child.DataSource = id <= 0 ? null : grid == gridProviders
+                ? SelectDb.SubscribersOfProvider(null, null, id) : SelectDb.PatientsOfSubscriber(null, null, id));
+            browse_SelectionChanged(child, EventArgs.Empty);
         }
 
         /// <summary>
