@@ -16,5 +16,6 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/$PORT) 2>/dev/null; then
     for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$PORT) 2>/dev/null && break; sleep 0.2; done
 fi
 
-export LANG="${LANG:-en_US.UTF-8}"
+# Mono takes the C locale for the invariant culture, whose currency sign is a placeholder.
+case "${LANG:-C}" in C|C.*|POSIX) export LANG=en_US.UTF-8;; esac
 mono src/Analytics/bin/Debug/net48/Analytics.exe
