@@ -46,6 +46,9 @@ namespace Calvirix.Hipaa.Analytics
                     Settings.Default.DbConnectionString837 = new System.Data.SqlClient.SqlConnectionStringBuilder(txtCon837.Text).ConnectionString;
                 else
                     Settings.Default.DbConnectionString835 = new System.Data.SqlClient.SqlConnectionStringBuilder(txtCon835.Text).ConnectionString;
+                // Mono saves a setting never assigned as empty: both are assigned before Save.
+                Settings.Default.DbConnectionString837 = Settings.Default.DbConnectionString837;
+                Settings.Default.DbConnectionString835 = Settings.Default.DbConnectionString835;
                 Settings.Default.Save();
             }
             catch (Exception ex)

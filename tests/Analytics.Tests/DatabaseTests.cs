@@ -38,7 +38,9 @@ namespace Analytics.Tests
                 main.Controls.Find("txtCon835", true)[0].Text = "Data Source=other;Initial Catalog=Pay";
                 ((Button)main.Controls.Find("btnSave835", true)[0]).PerformClick();
                 Assert.Equal("Server: other    Database: Pay", main.Controls.Find("lblDb835", true)[0].Text);
+                Settings.Default.Reload();
                 Assert.Equal("Data Source=other;Initial Catalog=Pay", Settings.Default.DbConnectionString835);
+                Assert.Contains("Initial Catalog=Hipaa837", Settings.Default.DbConnectionString837);
             }
             Settings.Default.Reset();
         }
