@@ -26,7 +26,9 @@ namespace Analytics.Tests
             var subscribers = DbSubscriber.RetrieveClaimsByID(con, bp.ID);
             Assert.Equal(2, subscribers.Count);
             DbSubscriber parent = DbSubscriber.RetrieveOneByID(con, subscribers[1].ID);
-            Assert.Equal("ROBERT", DbPerson.RetrieveById(con, parent.PersonID.Value).Name.First);
+            DbPerson robert = DbPerson.RetrieveById(con, parent.PersonID.Value);
+            Assert.Equal("ROBERT", robert.Name.First);
+            Assert.Equal("", robert.Address.Address1 + robert.Address.City + robert.Address.Zip);
             Assert.Equal("ACME HEALTH PLAN", DbPayer.RetrieveById(con, parent.PayerID.Value).PayerName);
 
             // A dependent patient's name (NM1*QC) carries no ID.

@@ -89,7 +89,8 @@ namespace Calvirix.Hipaa.Data
     public class USPerson
     {
         public USName Name;
-        public USAddress Address;
+        /// <summary>N3/N4; empty when the loop has neither.</summary>
+        public USAddress Address = new USAddress();
         /// <summary>DMG02.</summary>
         public DateTime? DOB { get; set; }
         /// <summary>DMG03 (F, M, U).</summary>
