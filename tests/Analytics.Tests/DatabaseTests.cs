@@ -104,6 +104,8 @@ namespace Analytics.Tests
 
             Assert.Throws<Exception>(() => EdiFile.Post(TestDb.Data("misplaced.x12"), con, PostTransactionLevel.ST, true, "837"));
             Assert.Equal(1, TestDb.Count(con, "Edi837"));
+            Assert.Contains("This transaction is not posted.", HipaaDatabaseUtil.PostFile(TestDb.Data("misplaced.x12"), con, FilePostUnitLevel.ST, true, "837"));
+            Assert.Equal(2, TestDb.Count(con, "Edi837"));
         }
 
         [Fact]

@@ -61,6 +61,7 @@ namespace Analytics.Tests
                 var payer = new[] { new DbField("Name", "A PAYER", SqlDbType.VarChar) }.ToList();
                 Assert.Equal(1, DAL.Insert("Payers", payer, ctx));
                 Assert.Equal(2, DAL.Insert("Payers", payer, ctx));
+                Assert.Equal(2, DalSelect.Select("Select * From Payers", ctx));
                 ctx.txn.Rollback();
                 Assert.Equal(0, DalSelect.Select("Select * From Payers", new DbCtx(c, null)));
 
@@ -69,6 +70,16 @@ namespace Analytics.Tests
                 Assert.Throws<SqlException>(() => DAL.Insert("Payees", fk, ctx));
                 Assert.Throws<SqlException>(() => DAL.Insert("NoSuchTable", payer, ctx));
             }
+        }
+
+        [Fact]
+        public void ConvertedFieldsTakeEachObjectsValuesAndTypes()
+        {
+            var fields = new[] { new DbField("TotalCharge"), new DbField("CurrentDate") }.ToList();
+            DbField.Convert(new DbClaim { TotalCharge = 185m, CurrentDate = new DateTime(2024, 1, 15) }, fields);
+            Assert.Equal(new[] { SqlDbType.Decimal, SqlDbType.DateTime }, fields.Select(f => f.FieldType).ToArray());
+            DbField.Convert(new DbClaim(), fields);
+            Assert.All(fields, f => Assert.Equal(DBNull.Value, f.Value));
         }
     }
 }

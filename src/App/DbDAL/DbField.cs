@@ -13,9 +13,8 @@ namespace Calvirix.Hipaa.App.DbDAL
         public object Value
         {
             get { return _value; }
-            // Null is ignored, so a null value keeps the previous value, which starts as
-            // DBNull.Value and is sent as SQL NULL.
-            set { if(value != null)  _value = value; }
+            // Null is stored as DBNull.Value and sent as SQL NULL.
+            set { _value = value ?? System.DBNull.Value; }
         }
         public SqlDbType FieldType { get; set; }
         public bool IsNullable { get; set; }
@@ -37,8 +36,8 @@ namespace Calvirix.Hipaa.App.DbDAL
 
         /// <summary>
         /// Fills each field from the property of the same name. A name with no matching member
-        /// throws on [0]. Only string properties get a type set; other types keep their previous
-        /// FieldType.
+        /// throws on [0]. String, date and decimal properties get their type set; other types keep
+        /// their previous FieldType.
         /// </summary>
         public static void Convert<T>(T HipaaObject, List<DbField> Params)
         {
@@ -55,6 +54,10 @@ namespace Calvirix.Hipaa.App.DbDAL
 
                 if (p.PropertyType.ToString() == "System.String")
                     f.FieldType = SqlDbType.VarChar;
+                else if (p.PropertyType == typeof(DateTime) || p.PropertyType == typeof(DateTime?))
+                    f.FieldType = SqlDbType.DateTime;
+                else if (p.PropertyType == typeof(decimal) || p.PropertyType == typeof(decimal?))
+                    f.FieldType = SqlDbType.Decimal;
 
                 // Every reflected field is marked nullable whatever the property type.
                 f.IsNullable = true;

@@ -19,7 +19,6 @@ namespace Calvirix.Hipaa.App.SqlUtil
             string s = null;
             try
             {
-                level = FilePostUnitLevel.File;
                 switch (level)
                 {
                     case FilePostUnitLevel.File:

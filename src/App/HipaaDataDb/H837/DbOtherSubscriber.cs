@@ -122,9 +122,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837
                 List<DbField> dbFields = ClassRefection.GetProperties(os);
                 dbFields.Add(new DbField("ClaimID", ClaimID, SqlDbType.Int, false));
                 int? MiaID = DbEdiSegment.Post(os.MIA, ctx);
-                // Unlike the professional path, MiaID is marked non-nullable here although
-                // DbEdiSegment.Post returns int?.
-                dbFields.Add(new DbField("MiaID", MiaID, SqlDbType.Int, false));
+                // DbEdiSegment.Post returns null when the optional MIA segment is absent.
+                dbFields.Add(new DbField("MiaID", MiaID, SqlDbType.Int, true));
                 dbFields.Add(new DbField("PersonID", PersonID, SqlDbType.Int, false));
                 dbFields.Add(new DbField("PayerID", PayerID, SqlDbType.Int, true));  // is not Required
 
